@@ -423,10 +423,10 @@ namespace nsLorsaVio
       {
         if (mMA.Rows == mMA.Columns && mMA.Columns >= 2 && (mMA.Columns == mMB.Rows))
         {
-          // mInv is never set to null by the ref overload, so the multiply runs even when the
-          // inversion failed. The returned flag then reflects only the multiply.
+          // The multiply runs only when the inversion succeeded; otherwise MatrixInv's message
+          // stays and the call returns false.
           blRet2 = this.MatrixInv(ref mInv, mMA);
-          if (mInv != null)
+          if (blRet2)
           {
             blRet2 = this.MatrixMult(ref mDest, mInv, mMB);
           }
@@ -673,11 +673,11 @@ namespace nsLorsaVio
               //対角上の要素が０かどうか調べる
               double dValue = mCal[e, e];
 
-              // A pivot with magnitude 1E-10 or below stops the elimination with no row exchange.
-              // Any earlier pivots have already set blChanged, so the partial result is still
-              // copied out as though it succeeded.
+              // A pivot with magnitude 1E-10 or below stops the elimination with no row exchange,
+              // and the call fails.
               if (!(Math.Abs(dValue) > 1E-10))
               {
+                blChanged = false;
                 break;
               }
 
@@ -709,8 +709,7 @@ namespace nsLorsaVio
               blChanged = true;
             }
 
-            // Set only when at least one pivot passed, so a zero first pivot gives the only
-            // failure reported here.
+            // Set only when every pivot passed.
             if (blChanged)
             {
               for (int d = 0; d < mMA.Rows; d++)
@@ -908,8 +907,6 @@ namespace nsLorsaVio
         aiIP = new int[iRows];
 
         //ＬＵ分解	
-        LIBMath.Lu(iRows, ref mMA, ref aiIP);
-
         // Inversion goes ahead only when the determinant returned by LU is not judged zero; aiIP
         // is replaced by the permutation from that call.
         if (!LIBMath.CheckZero(this.LU(iRows, mMA, out aiIP)))

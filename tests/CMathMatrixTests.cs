@@ -132,5 +132,62 @@ namespace nsLorsaVio.Tests
       Assert.Equal(0, mCalc.LU(2, Make(new double[,] { { 1, 2 }, { 2, 4 } }), out aiIP));
       Assert.Equal("LU分解できません", mCalc.ErrorMessage);
     }
+    private static readonly double[,] ad3 = { { 2, 1, 1 }, { 1, 3, 2 }, { 1, 0, 0 } };
+    private static readonly double[,] ad3Inv = { { 0, 0, 1 }, { -2, 1, 3 }, { 3, -1, -5 } };
+    private static readonly double[,] ad2 = { { 4, 3 }, { 6, 3 } };
+    private static readonly double[,] ad2Inv = { { -0.5, 0.5 }, { 1, -2.0 / 3 } };
+    private static readonly double[,] adSingular2 = { { 1, 2 }, { 2, 4 } };
+
+    [Fact]
+    public void InvertByGaussJordan()
+    {
+      CMathMatrix mCalc = new CMathMatrix();
+      AssertMatrix(ad3Inv, mCalc.MatrixInv(Make(ad3)));
+      CMathMatrix mDest = new CMathMatrix(2, 2);
+      Assert.True(mCalc.MatrixInv(ref mDest, Make(ad2)));
+      AssertMatrix(ad2Inv, mDest);
+
+      CMathMatrix mSingular3 = Make(new double[,] { { 1, 2, 3 }, { 4, 5, 6 }, { 7, 8, 9 } });
+      Assert.Null(mCalc.MatrixInv(mSingular3));
+      Assert.Equal("逆行列は計算できません", mCalc.ErrorMessage);
+      mDest = new CMathMatrix(3, 3);
+      Assert.False(mCalc.MatrixInv(ref mDest, mSingular3));
+      Assert.Null(mCalc.MatrixInv(Make(adSingular2)));
+      Assert.Equal("逆行列はできません", mCalc.ErrorMessage);
+      Assert.Null(mCalc.MatrixInv(Make(new double[,] { { 5 } })));
+
+      double[] adA = new double[3];
+      Assert.False(LIBMath.LeastSquaresFitting2(2, new double[] { 1, 1, 2, 2 }, new double[] { 1, 2, 3, 4 }, 4, ref adA));
+    }
+
+    [Fact]
+    public void InvertByLU()
+    {
+      CMathMatrix mCalc = new CMathMatrix();
+      AssertMatrix(ad3Inv, mCalc.MatrixInv2(Make(ad3)));
+      AssertMatrix(ad2Inv, mCalc.MatrixInv2(Make(ad2)));
+      CMathMatrix mDest = new CMathMatrix(2, 2);
+      Assert.True(mCalc.MatrixInv2(ref mDest, Make(new double[,] { { 0, 1 }, { 1, 0 } })));
+      AssertMatrix(new double[,] { { 0, 1 }, { 1, 0 } }, mDest);
+
+      Assert.Null(mCalc.MatrixInv2(Make(adSingular2)));
+      Assert.False(mCalc.MatrixInv2(ref mDest, Make(adSingular2)));
+    }
+
+    [Fact]
+    public void DivideIsInverseTimesRightSide()
+    {
+      CMathMatrix mCalc = new CMathMatrix();
+      CMathMatrix mB = Make(new double[,] { { 10 }, { 12 } });
+      AssertMatrix(new double[,] { { 1 }, { 2 } }, mCalc.MatrixDiv(Make(ad2), mB));
+      CMathMatrix mDest = new CMathMatrix(2, 1);
+      Assert.True(mCalc.MatrixDiv(ref mDest, Make(ad2), mB));
+      AssertMatrix(new double[,] { { 1 }, { 2 } }, mDest);
+
+      Assert.Null(mCalc.MatrixDiv(Make(adSingular2), mB));
+      Assert.False(mCalc.MatrixDiv(ref mDest, Make(adSingular2), mB));
+      Assert.Equal("逆行列はできません", mCalc.ErrorMessage);
+      Assert.Null(mCalc.MatrixDiv(Make(ad2), new CMathMatrix(3, 1)));
+    }
   }
 }
