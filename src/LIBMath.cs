@@ -561,16 +561,15 @@ namespace nsLorsaVio
               dValue = dTemp;
             }
           }
-          else if (dX != 0 && dY < 0)
+          else if (dX != 0 || dY < 0)
           {
-            // A negative base with a fractional exponent has no real result and is reported as
-            // false.
+            // A negative base, or a zero base with a negative exponent, has no real finite result
+            // and is reported as false.
             blResult = false;
           }
           else
           {
-            // A zero base with a positive fractional exponent gives 0. A negative base with a
-            // fractional exponent that is not negative also lands here and yields 0.
+            // A zero base with a positive fractional exponent gives 0.
             dValue = 0;
           }
         }
@@ -796,10 +795,10 @@ namespace nsLorsaVio
         else
         {
           // For dData > 1 the series runs on 1/dData, and the result is pi/2 - atan(1/dData). For
-          // dData < 0 it runs on -1/dData, and the result is atan(-1/dData) - pi/2.
+          // dData < -1 it runs on -1/dData, and the result is atan(-1/dData) - pi/2.
           if (dData > 1)
           { x = 1 / dData; }
-          else if (dData < 0)
+          else if (dData < -1)
           { x = -1 / dData; }
           else
           { x = dData; }
@@ -815,7 +814,7 @@ namespace nsLorsaVio
             dPow = Power( x, a_X );
 
             //精度以下の場合は終了
-            if (dPow < 0.0000000000000000001)
+            if (System.Math.Abs( dPow ) < 0.0000000000000000001)
             {
               break;
             }
@@ -826,7 +825,7 @@ namespace nsLorsaVio
 
           if (dData > 1)
           { dValue = 1.5707963267948966 - dSum; }
-          else if (dData < 0)
+          else if (dData < -1)
           { dValue = dSum - 1.5707963267948966; }
           else
           { dValue = dSum; }
@@ -871,7 +870,7 @@ namespace nsLorsaVio
         {
           if (dcData > 1)
           { x = 1.0M / dcData; }
-          else if (dcData < 0)
+          else if (dcData < -1)
           { x = -1.0M / dcData; }
           else
           { x = dcData; }
@@ -887,7 +886,7 @@ namespace nsLorsaVio
             dcPow = Power( x, a_X );
 
             //精度以下の場合は終了
-            if (dcPow < 0.0000000000000000001M)
+            if (System.Math.Abs( dcPow ) < 0.0000000000000000001M)
             {
               break;
             }
@@ -898,7 +897,7 @@ namespace nsLorsaVio
 
           if (dcData > 1.0M)
           { dcValue = 1.5707963267948966192313216916M - dcSum; }
-          else if (dcData < 0.0M)
+          else if (dcData < -1.0M)
           { dcValue = dcSum - 1.5707963267948966192313216916M; }
           else
           { dcValue = dcSum; }
@@ -1030,12 +1029,12 @@ namespace nsLorsaVio
     public static decimal AdjustRadian(decimal dcRadian)
     {
       decimal dcResult = dcRadian;
-      // Comparing with > lets exactly 2π through unchanged.
+      // Result range is [0, 2π).
       decimal dcBai = 6.2831853071795864769252867666M;              // 6.28319L
 
       try
       {
-        while ( dcResult > dcBai )
+        while ( dcResult >= dcBai )
         {      // 2π以上の時はループ
           dcResult = dcResult - dcBai;
         }
@@ -2243,9 +2242,9 @@ namespace nsLorsaVio
           {
             if (CheckArrayParameter( ref auiData, ref iStart, ref iEnd ))
             {
-              // Copies iEnd - iStart elements starting at iStart. Example: 0..4 copies five? No:
-              // indexes 0..3, four values, and the statistics then run on that copy.
-              iLen = iEnd - iStart;
+              // Copies the iEnd - iStart + 1 elements of the inclusive range starting at iStart, and
+              // the statistics then run on that copy.
+              iLen = iEnd - iStart + 1;
               if (iLen > 0)
               {
                 int min = Math.Min( iLen, auiData.Length );

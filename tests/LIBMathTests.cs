@@ -62,6 +62,134 @@ namespace nsLorsaVio.Tests
     }
 
     [Fact]
+    public void PowersAndFactorials()
+    {
+      double dValue = 7;
+      Assert.True(LIBMath.Power(2.0, 0.5, ref dValue));
+      Assert.Equal(Math.Sqrt(2), dValue, 12);
+      Assert.True(LIBMath.Power(-2.0, 3.0, ref dValue));
+      Assert.Equal(-8, dValue);
+      Assert.True(LIBMath.Power(0.0, 0.5, ref dValue));
+      Assert.Equal(0, dValue);
+      dValue = 7;
+      Assert.False(LIBMath.Power(-8.0, 0.5, ref dValue));
+      Assert.False(LIBMath.Power(-8.0, -0.5, ref dValue));
+      Assert.False(LIBMath.Power(0.0, -0.5, ref dValue));
+      Assert.Equal(7, dValue);
+      Assert.Equal(0, LIBMath.Power(-8.0, 0.5));
+      Assert.Equal(0.25, LIBMath.Power(2.0, -2));
+      Assert.Equal(1, LIBMath.Power(0.0, -2));
+
+      Assert.Equal(1024M, LIBMath.Power(2M, 10M));
+      Assert.Equal(0.25M, LIBMath.Power(2M, -2M));
+      Assert.Equal(8M, LIBMath.Power(2M, 2.5M));
+      Assert.Equal(0M, LIBMath.Power(0M, -1M));
+
+      double dFact = 0;
+      Assert.True(LIBMath.Fact(5, ref dFact));
+      Assert.Equal(120, dFact);
+      Assert.True(LIBMath.Fact(-4, ref dFact));
+      Assert.Equal(-24, dFact);
+      decimal dcFact = 0;
+      Assert.True(LIBMath.Fact(0, ref dcFact));
+      Assert.Equal(1M, dcFact);
+      Assert.True(LIBMath.Fact(10, ref dcFact));
+      Assert.Equal(3628800M, dcFact);
+      Assert.False(LIBMath.Fact(30, ref dcFact));
+    }
+
+    [Fact]
+    public void ArctangentBySeries()
+    {
+      double[] adArgs = { -5, -0.5, 0.5, 3, 1, -1 };
+      foreach (double dArg in adArgs)
+      {
+        double dValue = 0;
+        Assert.True(LIBMath.Atan(dArg, ref dValue));
+        Assert.Equal(Math.Atan(dArg), dValue, 12);
+        Assert.Equal(Math.Atan(dArg), LIBMath.Atan(dArg), 12);
+        decimal dcValue = 0;
+        Assert.True(LIBMath.Atan((decimal) dArg, ref dcValue));
+        Assert.Equal((decimal) Math.Atan(dArg), dcValue, 14);
+        Assert.Equal((decimal) Math.Atan(dArg), LIBMath.Atan((decimal) dArg), 14);
+      }
+      Assert.Equal(-0.4636476090008061, LIBMath.Atan(-0.5), 15);
+    }
+
+    [Fact]
+    public void Angles()
+    {
+      Assert.Equal(5, LIBMath.AdjustDegree(725.0));
+      Assert.Equal(330, LIBMath.AdjustDegree(-30.0));
+      Assert.Equal(0M, LIBMath.AdjustDegree(360M));
+      Assert.Equal(1.5 * Math.PI, LIBMath.AdjustRadian(-0.5 * Math.PI), 12);
+      Assert.Equal(0, LIBMath.AdjustRadian(2 * Math.PI));
+      Assert.Equal(0M, LIBMath.AdjustRadian(6.2831853071795864769252867666M));
+      Assert.Equal(1M, LIBMath.AdjustRadian(-5.2831853071795864769252867666M));
+
+      Assert.Equal(Math.PI, LIBMath.DegreeToRaidan(180.0), 12);
+      Assert.Equal(1.5M * LIBMath.DC_PAI, LIBMath.DegreeToRaidan(-90M), 25);
+      Assert.Equal(180, LIBMath.RaidanToDegree(Math.PI), 12);
+      Assert.Equal(270M, LIBMath.RaidanToDegree(-LIBMath.DC_PAI / 2), 25);
+
+      Assert.Equal(1.5 * Math.PI, LIBMath.CalcAngle(0, -1), 12);
+      Assert.Equal(0.25 * Math.PI, LIBMath.CalcAngle(1, 1), 12);
+      Assert.Equal(1.5 * Math.PI, LIBMath.CalcKyokaku(0, 0, 1, 0, 1, 1), 12);
+      Assert.Equal(Math.PI, LIBMath.CalcKyokaku(0, 0, 1, 0, 2, 0), 12);
+    }
+
+    [Fact]
+    public void ArrayStatistics()
+    {
+      double[] adData = { 1, 2, 3, 4, 5 };
+      uint[] auiData = { 1, 2, 3, 4, 5 };
+      bool[] ablValid = { true, false, true, true, true };
+      bool[] ablNone = null;
+
+      int iStart = 3;
+      int iEnd = 1;
+      Assert.True(LIBMath.CheckArrayParameter(ref adData, ref iStart, ref iEnd));
+      Assert.Equal(1, iStart);
+      Assert.Equal(3, iEnd);
+      iEnd = 5;
+      Assert.False(LIBMath.CheckArrayParameter(ref auiData, ref iStart, ref iEnd));
+      iEnd = -1;
+      Assert.False(LIBMath.CheckArrayParameter(ref ablValid, ref iStart, ref iEnd));
+
+      Assert.Equal(3, LIBMath.CountValidDataArray(ref adData, ref ablValid, 0, 4, 1, 4));
+      Assert.Equal(4, LIBMath.CountValidDataArray(ref adData, ref ablNone, 0, 4, 1, 4));
+      Assert.True(LIBMath.CheckValidDataArray(2, ref adData, ref ablValid, 0, 4, 1, 4));
+      Assert.False(LIBMath.CheckValidDataArray(1, ref adData, ref ablValid, 0, 4, 1, 4));
+      Assert.False(LIBMath.CheckValidDataArray(4, ref adData, ref ablValid, 0, 4, 1, 4));
+
+      Assert.Equal(15, LIBMath.CalcSum(ref adData));
+      Assert.Equal(9, LIBMath.CalcSum(ref adData, 1, 3));
+      Assert.Equal(8, LIBMath.CalcSum(ref adData, ref ablValid, 0, 4, 1, 4));
+      Assert.Equal(0, LIBMath.CalcSum(ref adData, 0, 9));
+      Assert.Equal(3, LIBMath.CalcAverage(ref adData));
+      Assert.Equal(8.0 / 3, LIBMath.CalcAverage(ref adData, ref ablValid, 0, 4, 1, 4), 12);
+
+      double dMin = 0, dMax = 0, dAverage = 0;
+      Assert.True(LIBMath.CalcMinMaxAverage(ref adData, 3, ref dMin, ref dMax, ref dAverage));
+      Assert.Equal(new double[] { 1, 3, 2 }, new double[] { dMin, dMax, dAverage });
+      Assert.True(LIBMath.CalcMinMaxAverage(ref adData, ref ablValid, 0, 4, 2, 4, ref dMin, ref dMax, ref dAverage));
+      Assert.Equal(new double[] { 3, 4, 3.5 }, new double[] { dMin, dMax, dAverage });
+      Assert.False(LIBMath.CalcMinMaxAverage(ref adData, 2, 7, ref dMin, ref dMax, ref dAverage));
+
+      Assert.Equal(1, LIBMath.CalcDispersion(ref adData, 0, 2), 12);
+      Assert.Equal(2.5, LIBMath.CalcDispersion(ref adData), 12);
+      Assert.Equal(0, LIBMath.CalcDispersion(ref adData, ref ablValid, 0, 1, 0, 10));
+
+      double dExpected = Math.Sqrt(2.5);
+      Assert.Equal(dExpected, LIBMath.CalcStandardDeviation(ref adData), 12);
+      Assert.Equal(dExpected, LIBMath.CalcStandardDeviation(ref auiData), 12);
+      Assert.Equal(dExpected, LIBMath.CalcStandardDeviation(ref auiData, 9), 12);
+      Assert.Equal(1, LIBMath.CalcStandardDeviation(ref auiData, 3, 1), 12);
+      Assert.Equal(1, LIBMath.CalcStandardDeviation(ref adData, 3), 12);
+      Assert.Equal(0, LIBMath.CalcStandardDeviation(ref auiData, 2, 2));
+    }
+
+    [Fact]
     public void DecimalExponential()
     {
       Assert.Equal(LIBMath.DC_E, LIBMath.dcexp(1M), 18);
