@@ -3243,7 +3243,42 @@ namespace nsLorsaVio
 
     public static bool Spline(int iStartIndex, int iEndIndex, double[] adSrcX, double[] adSrcY, ref double[] adDestX, ref double[] adDestY)
     {
+      // Array form of the List Spline through the points iStartIndex..iEndIndex inclusive. It
+      // writes adDestX.Length samples at t = k/adDestX.Length into the arrays the caller sized.
+      // A range that does not fit the arrays throws inside and returns false.
       bool blFlag = true;
+      int k;
+      int iDataCount = iEndIndex - iStartIndex + 1;
+      double t;
+
+      try
+      {
+        List<double> adX = new List<double>(adSrcX).GetRange(iStartIndex, iDataCount);
+        List<double> adY = new List<double>(adSrcY).GetRange(iStartIndex, iDataCount);
+        List<double> adP = new List<double>(new double[iDataCount]);
+        List<double> adA = new List<double>(new double[iDataCount]);
+        List<double> adB = new List<double>(new double[iDataCount]);
+
+        if (SplineMakeTable2(iDataCount, adX, adY, ref adP, ref adA, ref adB))
+        {
+          for ( k = 0; k < adDestX.Length; k++ )
+          {
+            t = 1.0 / adDestX.Length * k;    // パスのt値を計算する
+
+            adDestX[k] = SplineSpline(iDataCount, t, adP, adX, adA);
+            adDestY[k] = SplineSpline(iDataCount, t, adP, adY, adB);
+          }
+        }
+        else
+        {
+          blFlag = false;
+        }
+      }
+      catch
+      {
+        blFlag = false;
+      }
+
       return blFlag;
     }
 

@@ -454,6 +454,26 @@ namespace nsLorsaVio.Tests
     }
 
     [Fact]
+    public void SplineArrayFormMatchesListForm()
+    {
+      double[] adSrcX = { 9, 0, 1, 2, 3, 9 };
+      double[] adSrcY = { 9, 0, 1, 0, 1, 9 };
+      double[] adDestX = new double[12];
+      double[] adDestY = new double[12];
+      Assert.True(LIBMath.Spline(1, 4, adSrcX, adSrcY, ref adDestX, ref adDestY));
+
+      List<double> adListX = Filled(12);
+      List<double> adListY = Filled(12);
+      Assert.True(LIBMath.Spline(4, 3, new List<double> { 0, 1, 2, 3 }, new List<double> { 0, 1, 0, 1 }, ref adListX, ref adListY));
+      Assert.Equal(adListX.ToArray(), adDestX);
+      Assert.Equal(adListY.ToArray(), adDestY);
+      Assert.Equal(1, adDestX[4], 9);
+      Assert.Equal(1, adDestY[4], 9);
+
+      Assert.False(LIBMath.Spline(3, 6, adSrcX, adSrcY, ref adDestX, ref adDestY));
+    }
+
+    [Fact]
     public void MovingAverageForms()
     {
       List<double> adWindow = new List<double>();
