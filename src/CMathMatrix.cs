@@ -904,11 +904,9 @@ namespace nsLorsaVio
 
       try
       {
-        aiIP = new int[iRows];
-
         //ＬＵ分解	
         // Inversion goes ahead only when the determinant returned by LU is not judged zero; aiIP
-        // is replaced by the permutation from that call.
+        // is the permutation from that call.
         if (!LIBMath.CheckZero(this.LU(iRows, mMA, out aiIP)))
         {
           //逆行列計算
