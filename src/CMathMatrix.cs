@@ -66,10 +66,11 @@ namespace nsLorsaVio
 
     public int Rows
     {
-      // The incoming value is ignored. When the stored sizes are positive the storage is
-      // reallocated, which zeroes every element.
+      // When both sizes are positive the storage is reallocated at those sizes, which zeroes
+      // every element.
       set
       {
+        m_iRows = value;
         if (m_iRows > 0 && m_iColumns > 0)
         {
           m_adMatrix = new double[m_iRows, m_iColumns];
@@ -81,9 +82,10 @@ namespace nsLorsaVio
 
     public int Columns
     {
-      // As with Rows, the value is ignored and any existing contents are cleared to zero.
+      // As with Rows, any existing contents are cleared to zero.
       set
       {
+        m_iColumns = value;
         if (m_iRows > 0 && m_iColumns > 0)
         {
           m_adMatrix = new double[m_iRows, m_iColumns];
@@ -528,7 +530,7 @@ namespace nsLorsaVio
     public bool MatrixCopy(ref CMathMatrix mDestMatrix, CMathMatrix mSrcMatrix)
     {
       // Copies only the overlap in rows and columns taken together. For example, a 3x2 source into
-      // a 2x3 destination takes the else branch and reads source column 2, which returns 0.0.
+      // a 2x3 destination copies the 2x2 overlap and leaves destination column 2 as it was.
       bool retValue = true;
       ClearError();
 
@@ -561,9 +563,9 @@ namespace nsLorsaVio
         {
           //行列の大きさがコピー先の行列より大きい場合はコピー先の行列を
           //越えた要素をコピーしない
-          for (i = 0; i < iDestRows; i++)
+          for (i = 0; i < iDestRows && i < iSrcRows; i++)
           {
-            for (j = 0; j < iDestColumns; j++)
+            for (j = 0; j < iDestColumns && j < iSrcColumns; j++)
             {
               mDestMatrix[i, j] = mSrcMatrix[i, j];
             }
@@ -673,8 +675,22 @@ namespace nsLorsaVio
               //対角上の要素が０かどうか調べる
               double dValue = mCal[e, e];
 
-              // A pivot with magnitude 1E-10 or below stops the elimination with no row exchange,
-              // and the call fails.
+              // A pivot with magnitude 1E-10 or below is exchanged with the first lower row whose
+              // entry in this column is above 1E-10; when there is none the elimination stops and
+              // the call fails.
+              for (int r = e + 1; r < mMA.Rows && !(Math.Abs(dValue) > 1E-10); r++)
+              {
+                if (Math.Abs(mCal[r, e]) > 1E-10)
+                {
+                  for (int s = 0; s < mCal.Columns; s++)
+                  {
+                    double dSwap = mCal[e, s];
+                    mCal[e, s] = mCal[r, s];
+                    mCal[r, s] = dSwap;
+                  }
+                  dValue = mCal[e, e];
+                }
+              }
               if (!(Math.Abs(dValue) > 1E-10))
               {
                 blChanged = false;

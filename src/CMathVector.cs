@@ -35,10 +35,11 @@ namespace nsLorsaVio
 
     public int Count
     {
-      // The assigned value is ignored; a positive count reallocates the storage, which resets
-      // every element to zero.
+      // A positive count reallocates the storage at that size, which resets every element to
+      // zero.
       set
       {
+        m_iCount = value;
         if (m_iCount > 0)
         {
           m_adVector = new double[m_iCount];

@@ -47,6 +47,15 @@ namespace nsLorsaVio.Tests
       mBad[0, 0] = 3;
       Assert.False(mBad.EnabledMatrix);
       Assert.Equal(0, mBad[0, 0]);
+
+      CMathMatrix mSized = new CMathMatrix();
+      mSized.Rows = 3;
+      mSized.Columns = 2;
+      mSized[2, 1] = 4;
+      Assert.True(mSized.EnabledMatrix);
+      Assert.Equal(3, mSized.Rows);
+      Assert.Equal(2, mSized.Columns);
+      Assert.Equal(4, mSized[2, 1]);
     }
 
     [Fact]
@@ -146,6 +155,9 @@ namespace nsLorsaVio.Tests
       CMathMatrix mDest = new CMathMatrix(2, 2);
       Assert.True(mCalc.MatrixInv(ref mDest, Make(ad2)));
       AssertMatrix(ad2Inv, mDest);
+      AssertMatrix(new double[,] { { 0, 1 }, { 1, 0 } }, mCalc.MatrixInv(Make(new double[,] { { 0, 1 }, { 1, 0 } })));
+      AssertMatrix(new double[,] { { 3, -1, -1 }, { -1, 0, 1 }, { -1, 1, 0 } },
+        mCalc.MatrixInv(Make(new double[,] { { 1, 1, 1 }, { 1, 1, 2 }, { 1, 2, 1 } })));
 
       CMathMatrix mSingular3 = Make(new double[,] { { 1, 2, 3 }, { 4, 5, 6 }, { 7, 8, 9 } });
       Assert.Null(mCalc.MatrixInv(mSingular3));

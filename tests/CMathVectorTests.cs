@@ -43,6 +43,13 @@ namespace nsLorsaVio.Tests
       Assert.Equal(3, vLong[2]);
       Assert.Equal(9, vLong[3]);
       Assert.False(vCalc.VectorCopy(ref vLong, null));
+
+      CMathVector vSized = new CMathVector();
+      vSized.Count = 3;
+      vSized[2] = 6;
+      Assert.True(vSized.EnabledVector);
+      Assert.Equal(3, vSized.Count);
+      Assert.Equal(6, vSized[2]);
     }
   }
 }
