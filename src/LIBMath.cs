@@ -611,9 +611,8 @@ namespace nsLorsaVio
           { dValue = dTemp; }
           else
           {
-            // If the positive power is within MIN_HASU of zero, 1 is returned instead of a huge
-            // reciprocal.
-            if (CheckZero( dTemp ))
+            // If the positive power is zero, 1 is returned instead of an infinite reciprocal.
+            if (dTemp == 0)
             { dValue = 1; }
             else
             { dValue = 1 / dTemp; }
@@ -1646,10 +1645,12 @@ namespace nsLorsaVio
             break;
 
           case EHASUSYORI.KIRIAGE:
+            // Adds 1 less twice the scaled 1e-9 nudge, so that a value more than 1e-9 past a
+            // boundary rounds up and a value on the boundary stays.
             if (dData > 0)
-            { dData = dData + 0.9; }
+            { dData = dData + (1 - 0.000000002 * dBai); }
             else if (dData < 0)
-            { dData = dData - 0.9; }
+            { dData = dData - (1 - 0.000000002 * dBai); }
             break;
         }
 
@@ -3805,8 +3806,8 @@ namespace nsLorsaVio
     {
       // Smoothed series. The first count-1 outputs are cumulative means. After that, each output
       // blends the mean of the previous count-1 inputs, which excludes the current one, with the
-      // last output using weight 2/(i+1). Example: count 3 on {5,3,…} gives 5, 4, then 2/3·4 +
-      // 1/3·4 = 4.
+      // last output using weight 2/(count+1). Example: count 3 on {5,3,…} gives 5, 4, then 1/2·4 +
+      // 1/2·4 = 4.
       bool blFlag = true;
 
       int i, i2;
@@ -3843,7 +3844,7 @@ namespace nsLorsaVio
               else
               {
                 // iMovingAverageCountから後は計算式で計算
-                dHear = 2.0 / (i + 1);
+                dHear = 2.0 / (iMovingAverageCount + 1);
                 iCount = 0;
                 dSum = 0;
                 for ( i2 = 1; i2 < iMovingAverageCount; i2++ )
@@ -3927,7 +3928,7 @@ namespace nsLorsaVio
               else
               {
                 // iMovingAverageCountから後は計算式で計算
-                dHear = 2.0 / (i + 1);
+                dHear = 2.0 / (iMovingAverageCount + 1);
                 iCount = 0;
                 dSum = 0;
                 for ( i2 = 1; i2 < iMovingAverageCount; i2++ )

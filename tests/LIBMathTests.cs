@@ -78,6 +78,7 @@ namespace nsLorsaVio.Tests
       Assert.Equal(7, dValue);
       Assert.Equal(0, LIBMath.Power(-8.0, 0.5));
       Assert.Equal(0.25, LIBMath.Power(2.0, -2));
+      Assert.Equal(1E12, LIBMath.Power(0.01, -6), 1.0);
       Assert.Equal(1, LIBMath.Power(0.0, -2));
 
       Assert.Equal(1024M, LIBMath.Power(2M, 10M));
@@ -266,6 +267,8 @@ namespace nsLorsaVio.Tests
       Assert.Equal(-2.35, LIBMath.HasuSyori(-2.345, 2, LIBMath.EHASUSYORI.SHISHAGONYU), 12);
       Assert.Equal(2.34, LIBMath.HasuSyori(2.349, 2, LIBMath.EHASUSYORI.KIRISUTE), 12);
       Assert.Equal(2.35, LIBMath.HasuSyori(2.341, 2, LIBMath.EHASUSYORI.KIRIAGE), 12);
+      Assert.Equal(3, LIBMath.HasuSyori(2.05, 0, LIBMath.EHASUSYORI.KIRIAGE));
+      Assert.Equal(2.34, LIBMath.HasuSyori(2.34, 2, LIBMath.EHASUSYORI.KIRIAGE), 12);
       Assert.Equal(1.235, LIBMath.HasuSyori(1.23456, "0.000", LIBMath.EHASUSYORI.SHISHAGONYU), 12);
       Assert.Equal(3, LIBMath.HasuSyori(2.5, "0", LIBMath.EHASUSYORI.SHISHAGONYU));
       Assert.Equal(2.5, LIBMath.HasuSyori(2.5, "", LIBMath.EHASUSYORI.SHISHAGONYU));
@@ -505,17 +508,17 @@ namespace nsLorsaVio.Tests
     [Fact]
     public void ExponentialMovingAverageForms()
     {
-      List<double> adSrc = new List<double> { 5, 3, 7, 9 };
+      List<double> adSrc = new List<double> { 5, 3, 7, 9, 2 };
       List<double> adDest = new List<double>();
-      Assert.True(LIBMath.ExponentialMovingAverage(4, 3, adSrc, ref adDest));
-      Assert.Equal(new List<double> { 5, 4, 4, 4.5 }, adDest);
-      Assert.True(LIBMath.ExponentialMovingAverage(4, 1, adSrc, ref adDest));
+      Assert.True(LIBMath.ExponentialMovingAverage(5, 3, adSrc, ref adDest));
+      Assert.Equal(new List<double> { 5, 4, 4, 4.5, 6.25 }, adDest);
+      Assert.True(LIBMath.ExponentialMovingAverage(5, 1, adSrc, ref adDest));
       Assert.Equal(adSrc, adDest);
 
       double[] adArrayDest = null;
-      Assert.True(LIBMath.ExponentialMovingAverage(4, 3, adSrc.ToArray(), ref adArrayDest));
-      Assert.Equal(new double[] { 5, 4, 4, 4.5 }, adArrayDest);
-      Assert.False(LIBMath.ExponentialMovingAverage(6, 3, adSrc.ToArray(), ref adArrayDest));
+      Assert.True(LIBMath.ExponentialMovingAverage(5, 3, adSrc.ToArray(), ref adArrayDest));
+      Assert.Equal(new double[] { 5, 4, 4, 4.5, 6.25 }, adArrayDest);
+      Assert.False(LIBMath.ExponentialMovingAverage(7, 3, adSrc.ToArray(), ref adArrayDest));
     }
   }
 }
