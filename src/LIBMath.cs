@@ -292,7 +292,7 @@ namespace nsLorsaVio
         {
           if (szSrcData.Length > 0)
           {
-            blResult = uint.TryParse((string) szSrcData, nsCheckStyle, CultureInfo.CurrentCulture, out uiResult );
+            blResult = uint.TryParse(szSrcData, nsCheckStyle, CultureInfo.CurrentCulture, out uiResult );
             if ( blResult )
             { uiDestData = uiResult; }
             else
@@ -458,7 +458,7 @@ namespace nsLorsaVio
         dcH = dcY;
         // Builds the next Taylor term r^i / i! from the previous term, with no separate power or
         // factorial.
-        dcZ = dcZ * (dcX / (decimal) iI);
+        dcZ = dcZ * (dcX / iI);
         dcY = dcY + dcZ;
         ++iI;
       } while ( dcY != dcH );
@@ -1674,7 +1674,7 @@ namespace nsLorsaVio
     {
       // Rounds with the same format string that drives the decimal count, so the text shows
       // exactly the rounded digits.
-      return ((string) (HasuSyori( dData, szFormatString, eKind).ToString( szFormatString )));
+      return HasuSyori( dData, szFormatString, eKind).ToString( szFormatString );
     }
     /// <summary>
     /// 端数処理を行った小数点数を文字列で返す
@@ -2976,7 +2976,7 @@ namespace nsLorsaVio
 
       // Negation modulo 256: 0x01 gives 0xFF, 0x80 stays 0x80, 0 stays 0.
       try
-      { byResult = (unchecked( (byte) ((byte) ~byData + 1 & 0xFF) )); }
+      { byResult = unchecked( (byte) (~byData + 1 & 0xFF) ); }
       catch
       { byResult = byData; }
 
@@ -3444,7 +3444,7 @@ namespace nsLorsaVio
           iEndIndex = iSrcDataCount - 1;    // 配列数は「- 1」が必要
         }
 
-        iCount = (int) System.Math.Abs( iEndIndex - iStartIndex + 1 );
+        iCount = System.Math.Abs( iEndIndex - iStartIndex + 1 );
 
         // Initialize
         adDest.Clear();
@@ -3647,7 +3647,7 @@ namespace nsLorsaVio
           iEndIndex = iSrcDataCount - 1;    // 配列数は「- 1」が必要
         }
 
-        iCount = (int) System.Math.Abs( iEndIndex - iStartIndex + 1 );
+        iCount = System.Math.Abs( iEndIndex - iStartIndex + 1 );
 
         // Initialize
         adDest.Initialize();
