@@ -678,9 +678,9 @@ namespace nsLorsaVio
               // A pivot with magnitude 1E-10 or below is exchanged with the first lower row whose
               // entry in this column is above 1E-10; when there is none the elimination stops and
               // the call fails.
-              for (int r = e + 1; r < mMA.Rows && !(Math.Abs(dValue) > 1E-10); r++)
+              for (int r = e + 1; r < mMA.Rows && !(Math.Abs(dValue) > LIBMath.MIN_HASU); r++)
               {
-                if (Math.Abs(mCal[r, e]) > 1E-10)
+                if (Math.Abs(mCal[r, e]) > LIBMath.MIN_HASU)
                 {
                   for (int s = 0; s < mCal.Columns; s++)
                   {
@@ -691,7 +691,7 @@ namespace nsLorsaVio
                   dValue = mCal[e, e];
                 }
               }
-              if (!(Math.Abs(dValue) > 1E-10))
+              if (!(Math.Abs(dValue) > LIBMath.MIN_HASU))
               {
                 blChanged = false;
                 break;
@@ -988,7 +988,7 @@ namespace nsLorsaVio
       try
       {
         //２行２列の行列で行列式の値が０のときは逆行列を求められないとする
-        if (mMA.Rows == 2 && mMA.Columns == 2 && Math.Abs((mMA[0, 0] * mMA[1, 1]) - mMA[0, 1] * mMA[1, 0]) < 1E-10)
+        if (mMA.Rows == 2 && mMA.Columns == 2 && Math.Abs((mMA[0, 0] * mMA[1, 1]) - mMA[0, 1] * mMA[1, 0]) < LIBMath.MIN_HASU)
         {
           retValue = false;
         }

@@ -1077,7 +1077,7 @@ namespace nsLorsaVio
       try
       {
         dcResult /= 180.0M;
-        dcResult *= 3.1415926535897932384626433832M;
+        dcResult *= DC_PAI;
         dcResult = AdjustRadian( dcResult );
       }
       catch
@@ -1109,7 +1109,7 @@ namespace nsLorsaVio
       try
       {
         dcResult = dcResult * 180.0M;
-        dcResult = dcResult / 3.1415926535897932384626433832M;
+        dcResult = dcResult / DC_PAI;
         dcResult = AdjustDegree( dcResult );
       }
       catch
@@ -1820,7 +1820,7 @@ namespace nsLorsaVio
     {
       // Whole seconds since 0001-01-01. Integer division drops the sub-second part before
       // conversion.
-      return (dtData.Ticks / 10000000);
+      return (dtData.Ticks / TimeSpan.TicksPerSecond);
     }
 
     #region 各種計算関数
