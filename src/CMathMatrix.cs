@@ -910,7 +910,7 @@ namespace nsLorsaVio
     {
       bool retValue = true;
       int i, j, k, iN;
-      double dAmni;
+      double dSum;
       int[] aiIP;
 
       // mMA is factorised in place, so the caller's matrix is overwritten with its LU factors.
@@ -935,29 +935,29 @@ namespace nsLorsaVio
               iN = aiIP[j];
               if (iN == i)
               {
-                dAmni = 1.0;
+                dSum = 1.0;
               }
               else
               {
-                dAmni = 0.0;
+                dSum = 0.0;
               }
               for (k = 0; k < j; k++)
               {
-                dAmni -= mMA[iN, k] * mDest[k, i];
+                dSum -= mMA[iN, k] * mDest[k, i];
               }
-              mDest[j, i] = dAmni;
+              mDest[j, i] = dSum;
             }
             // Back substitution solves U x = y from the bottom up and overwrites column i of mDest
             // with the inverse column.
             for (j = iRows - 1; j >= 0; j--)
             {
-              dAmni = mDest[j, i];
+              dSum = mDest[j, i];
               iN = aiIP[j];
               for (k = j + 1; k < iRows; k++)
               {
-                dAmni -= mMA[iN, k] * mDest[k, i];
+                dSum -= mMA[iN, k] * mDest[k, i];
               }
-              mDest[j, i] = dAmni / mMA[iN, j];
+              mDest[j, i] = dSum / mMA[iN, j];
             }
           }
         }

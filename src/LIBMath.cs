@@ -777,7 +777,7 @@ namespace nsLorsaVio
       // arguments outside the series' fast range.
       bool blResult = true;
       double x = 0;
-      double a_X = 0;
+      double dExponent = 0;
       double dSum = 0;
       double i = 0;
       double dCoef = 0;
@@ -809,8 +809,8 @@ namespace nsLorsaVio
           {
             // Power(-1, i) takes the integer path, so this alternates +1 and -1.
             dCoef = Power( -1, i );
-            a_X = 2 * i + 1;
-            dPow = Power( x, a_X );
+            dExponent = 2 * i + 1;
+            dPow = Power( x, dExponent );
 
             //精度以下の場合は終了
             if (System.Math.Abs( dPow ) < 0.0000000000000000001)
@@ -818,7 +818,7 @@ namespace nsLorsaVio
               break;
             }
 
-            dSum = dSum + dCoef / a_X * dPow;
+            dSum = dSum + dCoef / dExponent * dPow;
             i = i + 1;
           } while ( true );
 
@@ -853,7 +853,7 @@ namespace nsLorsaVio
       // tolerance.
       bool blResult = true;
       decimal x = 0.0M;
-      decimal a_X = 0.0M;
+      decimal dcExponent = 0.0M;
       decimal dcSum = 0.0M;
       decimal i = 0.0M;
       decimal dcCoef = 0.0M;
@@ -881,8 +881,8 @@ namespace nsLorsaVio
           {
             // i is whole, so the decimal Power loop gives exact ±1.
             dcCoef = Power( -1.0M, i );
-            a_X = 2.0M * i + 1.0M;
-            dcPow = Power( x, a_X );
+            dcExponent = 2.0M * i + 1.0M;
+            dcPow = Power( x, dcExponent );
 
             //精度以下の場合は終了
             if (System.Math.Abs( dcPow ) < 0.0000000000000000001M)
@@ -890,7 +890,7 @@ namespace nsLorsaVio
               break;
             }
 
-            dcSum = dcSum + dcCoef / a_X * dcPow;
+            dcSum = dcSum + dcCoef / dcExponent * dcPow;
             i = i + 1.0M;
           } while ( true );
 
@@ -1786,16 +1786,16 @@ namespace nsLorsaVio
       {
         if (dSrcMin > dSrcMax)
         {
-          double iTemp = dSrcMin;
+          double dTemp = dSrcMin;
           dSrcMin = dSrcMax;
-          dSrcMax = iTemp;
+          dSrcMax = dTemp;
         }
 
         if (dDestMin > dDestMax)
         {
-          double iTemp = dDestMin;
+          double dTemp = dDestMin;
           dDestMin = dDestMax;
-          dDestMax = iTemp;
+          dDestMax = dTemp;
         }
 
         // A source span within MIN_HASU of zero returns false and leaves dDest unchanged.
@@ -1830,7 +1830,7 @@ namespace nsLorsaVio
       // Both indices must be inside the array and non-negative. A reversed pair is swapped through
       // ref. A null array goes to the catch and returns false.
       bool blResult = true;
-      int dTemp = 0;
+      int iTemp = 0;
       int iLen = 0;
 
       try
@@ -1843,9 +1843,9 @@ namespace nsLorsaVio
         { blResult = false; }
         else if (iStart > iEnd)
         {
-          dTemp = iStart;
+          iTemp = iStart;
           iStart = iEnd;
-          iEnd = dTemp;
+          iEnd = iTemp;
         }
       }
       catch
@@ -1857,7 +1857,7 @@ namespace nsLorsaVio
     public static bool CheckArrayParameter(ref uint[] auiData, ref int iStart, ref int iEnd)
     {
       bool blResult = true;
-      int dTemp = 0;
+      int iTemp = 0;
       int iLen = 0;
 
       try
@@ -1870,9 +1870,9 @@ namespace nsLorsaVio
         { blResult = false; }
         else if (iStart > iEnd)
         {
-          dTemp = iStart;
+          iTemp = iStart;
           iStart = iEnd;
-          iEnd = dTemp;
+          iEnd = iTemp;
         }
       }
       catch
@@ -1884,7 +1884,7 @@ namespace nsLorsaVio
     public static bool CheckArrayParameter(ref bool[] ablData, ref int iStart, ref int iEnd)
     {
       bool blResult = true;
-      int dTemp = 0;
+      int iTemp = 0;
       int iLen = 0;
 
       try
@@ -1897,9 +1897,9 @@ namespace nsLorsaVio
         { blResult = false; }
         else if (iStart > iEnd)
         {
-          dTemp = iStart;
+          iTemp = iStart;
           iStart = iEnd;
-          iEnd = dTemp;
+          iEnd = iTemp;
         }
       }
       catch
@@ -2037,7 +2037,7 @@ namespace nsLorsaVio
     {
       // Mean of the valid elements only. Returns 0 when none qualify or the bounds are bad.
       double dResult = 0;
-      int dValidData = 0;
+      int iValidData = 0;
 
       try
       {
@@ -2047,11 +2047,11 @@ namespace nsLorsaVio
           if ((iEnd - iStart + 1) > 0)
           {
             // 有効なデータの数を求める
-            dValidData = CountValidDataArray( ref adData, ref ablValid, iStart, iEnd, dValidMin, dValidMax );
-            if (dValidData > 0)
+            iValidData = CountValidDataArray( ref adData, ref ablValid, iStart, iEnd, dValidMin, dValidMax );
+            if (iValidData > 0)
             {
               dResult = CalcSum( ref adData, ref ablValid, iStart, iEnd, dValidMin, dValidMax );
-              dResult = dResult / dValidData;
+              dResult = dResult / iValidData;
             }
             else
             { dResult = 0; }
@@ -3798,9 +3798,9 @@ namespace nsLorsaVio
     /// 
     /// ３以下 = 以前のデータの平均を求める
     /// 
-    /// here = 2 / ( 移動平均回数+ 1 )
+    /// weight = 2 / ( 移動平均回数+ 1 )
     /// 1データ目 N = 1
-    /// 指数移動平均 = 計算結果 : < here * N + (1- here) * 前回データの計算結果
+    /// 指数移動平均 = 計算結果 : < weight * N + (1- weight) * 前回データの計算結果
     /// </summary>
     public static bool ExponentialMovingAverage(int iDataCount, int iMovingAverageCount, List<double> adSrc, ref List<double> adDest)
     {
@@ -3813,9 +3813,9 @@ namespace nsLorsaVio
       int i, i2;
       int iCount;
       double dSum;
-      double dHear, dBuff;
+      double dWeight, dBuff;
 
-      dHear = 0;
+      dWeight = 0;
       dBuff = 0;
 
       try
@@ -3844,7 +3844,7 @@ namespace nsLorsaVio
               else
               {
                 // iMovingAverageCountから後は計算式で計算
-                dHear = 2.0 / (iMovingAverageCount + 1);
+                dWeight = 2.0 / (iMovingAverageCount + 1);
                 iCount = 0;
                 dSum = 0;
                 for ( i2 = 1; i2 < iMovingAverageCount; i2++ )
@@ -3854,7 +3854,7 @@ namespace nsLorsaVio
                 }
 
                 dSum = dSum / iCount;
-                dSum = (dHear * dSum) + (1.0 - dHear) * dBuff;
+                dSum = (dWeight * dSum) + (1.0 - dWeight) * dBuff;
                 dBuff = dSum;
               }
 
@@ -3885,9 +3885,9 @@ namespace nsLorsaVio
     /// 
     /// ３以下 = 以前のデータの平均を求める
     /// 
-    /// here = 2 / ( 移動平均回数+ 1 )
+    /// weight = 2 / ( 移動平均回数+ 1 )
     /// 1データ目 N = 1
-    /// 指数移動平均 = 計算結果 : < here * N + (1- here) * 前回データの計算結果
+    /// 指数移動平均 = 計算結果 : < weight * N + (1- weight) * 前回データの計算結果
     /// </summary>
     public static bool ExponentialMovingAverage(int iDataCount, int iMovingAverageCount, double[] adSrc, ref double[] adDest)
     {
@@ -3896,9 +3896,9 @@ namespace nsLorsaVio
       int i, i2;
       int iCount;
       double dSum;
-      double dHear, dBuff;
+      double dWeight, dBuff;
 
-      dHear = 0;
+      dWeight = 0;
       dBuff = 0;
 
       try
@@ -3928,7 +3928,7 @@ namespace nsLorsaVio
               else
               {
                 // iMovingAverageCountから後は計算式で計算
-                dHear = 2.0 / (iMovingAverageCount + 1);
+                dWeight = 2.0 / (iMovingAverageCount + 1);
                 iCount = 0;
                 dSum = 0;
                 for ( i2 = 1; i2 < iMovingAverageCount; i2++ )
@@ -3938,7 +3938,7 @@ namespace nsLorsaVio
                 }
 
                 dSum = dSum / iCount;
-                dSum = (dHear * dSum) + (1.0 - dHear) * dBuff;
+                dSum = (dWeight * dSum) + (1.0 - dWeight) * dBuff;
                 dBuff = dSum;
               }
 
