@@ -1143,7 +1143,6 @@ namespace nsLorsaVio
       // Measures the turning angle at point 2. It compares the reversed direction of segment 1→2
       // with the direction of segment 2→3, and the result is in [0, 2π).
       double dResult = 0.0;
-      double hankan = D_PAI;
       double dBai = 2 * D_PAI;
       double dAngle1 = 0.0;
       double dAngle2 = 0.0;
@@ -1154,13 +1153,13 @@ namespace nsLorsaVio
       {
         dAngle1 = CalcAngle( dX2 - dX1, dY2 - dY1 );
         // Turns the 1→2 direction around by π while keeping it inside [0, 2π).
-        if (dAngle1 > hankan)
+        if (dAngle1 > D_PAI)
         {
-          dAngle2 = dAngle1 - hankan;
+          dAngle2 = dAngle1 - D_PAI;
         }
         else
         {
-          dAngle2 = dAngle1 + hankan;
+          dAngle2 = dAngle1 + D_PAI;
         }
                 
         dAngle3 = CalcAngle( dX3 - dX2, dY3 - dY2 );
@@ -1421,7 +1420,7 @@ namespace nsLorsaVio
       { blSecondPoint = true; }
 
       // Both endpoints are inside, so the segment is returned as is.
-      if (blFirstPoint && !(blSecondPoint == false))
+      if (blFirstPoint && blSecondPoint)
       {
         dPX1 = dLX1;
         dPY1 = dLY1;
@@ -2007,7 +2006,6 @@ namespace nsLorsaVio
           for ( i = iStart ; i <= iEnd ; i++ )
           {
             bool blFlag = false;
-            double dValue = adData[i];
             if (CheckValidDataArray( i, ref adData, ref ablValid, iStart, iEnd, dValidMin, dValidMax ))
             { blFlag = true; }
 
@@ -2237,7 +2235,7 @@ namespace nsLorsaVio
       {
         int iLen = 0;
 
-        if (!((auiData.Length == 0)))
+        if (!(auiData.Length == 0))
         {
           if (!(iStart == iEnd))
           {
